@@ -6,6 +6,7 @@ using System.Drawing.Imaging;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
+using System.Threading.Tasks;
 
 using Utils.Graphics;
 using Utils.Mathematics;
