@@ -56,7 +56,7 @@ namespace Morphing.Tests
         }
 
         /// <summary>Presses (down) or releases the keys on the form, which previews them, and on the panel.</summary>
-        private void Keys(Control panel, Keys keys, bool down = true)
+        private void Press(Control panel, Keys keys, bool down = true)
         {
             Raise(form, down ? "OnKeyDown" : "OnKeyUp", new KeyEventArgs(keys));
             Raise(panel, down ? "OnKeyDown" : "OnKeyUp", new KeyEventArgs(keys));
@@ -80,7 +80,7 @@ namespace Morphing.Tests
             get { return (RectangleMy)Get(editor, "rectangle"); }
         }
 
-        /// <summary>A is red left of x = 20 and blue right of it; B the same with its edge at x = 10.</summary>
+        /// <summary>An image red left of x = edge and blue from it on.</summary>
         internal static Bitmap Halves(int edge)
         {
             Bitmap b = new Bitmap(40, 40);
@@ -95,9 +95,9 @@ namespace Morphing.Tests
         {
             editor.SetBitmaps(Halves(20), Halves(10));
             Drag(panelA, MouseButtons.Left, 20, 5, 20, 35);
-            Keys(panelB, System.Windows.Forms.Keys.Alt);
+            Press(panelB, Keys.Alt);
             Drag(panelB, MouseButtons.Right, 20, 5, 10, 5);
-            Keys(panelB, System.Windows.Forms.Keys.None, false);
+            Press(panelB, Keys.None, false);
         }
 
         private void Click(string menuItem)
@@ -148,9 +148,9 @@ namespace Morphing.Tests
         {
             editor.SetBitmaps(Halves(20), Halves(10));
             Drag(panelA, MouseButtons.Left, 5, 5, 30, 10);
-            Keys(panelB, System.Windows.Forms.Keys.Shift);
+            Press(panelB, Keys.Shift);
             Drag(panelB, MouseButtons.Left, 5, 20, 30, 25);
-            Keys(panelB, System.Windows.Forms.Keys.None, false);
+            Press(panelB, Keys.None, false);
             Drag(panelB, MouseButtons.Left, 5, 30, 30, 35);
 
             Assert.Equal(2, Sets.Count);
@@ -174,9 +174,9 @@ namespace Morphing.Tests
             Mouse(panelB, "OnMouseMove", MouseButtons.None, 6, 6);
             Assert.True(IsRed(Shown(panelB).GetPixel(3, 3)));
 
-            Keys(panelA, System.Windows.Forms.Keys.Alt);
+            Press(panelA, Keys.Alt);
             Drag(panelA, MouseButtons.Right, 5, 5, 5, 15);
-            Keys(panelA, System.Windows.Forms.Keys.None, false);
+            Press(panelA, Keys.None, false);
             Assert.Equal(new Vector2(30, 15), Sets[0].LinesOrig[0].Q);
 
             Mouse(panelB, "OnMouseMove", MouseButtons.None, 30, 19);
@@ -186,13 +186,32 @@ namespace Morphing.Tests
         }
 
         [Fact]
+        public void EditLinePairs_AltShiftMovesTheSetOnOneSideAndShiftMiddleClickDeletesIt()
+        {
+            editor.SetBitmaps(Halves(20), Halves(10));
+            Drag(panelA, MouseButtons.Left, 5, 5, 30, 5);
+            Press(panelB, Keys.Shift);
+            Drag(panelB, MouseButtons.Left, 5, 20, 30, 20);
+            Press(panelB, Keys.Alt | Keys.Shift);
+            Drag(panelB, MouseButtons.Right, 5, 5, 5, 10);
+            Assert.Equal(new Vector2(30, 10), Sets[0].LinesWarp[0].Q);
+            Assert.Equal(new Vector2(5, 25), Sets[0].LinesWarp[1].P);
+            Assert.Equal(new Vector2(5, 20), Sets[0].LinesOrig[1].P);
+
+            Press(panelB, Keys.Shift);
+            Mouse(panelB, "OnMouseMove", MouseButtons.None, 5, 25);
+            Mouse(panelB, "OnMouseUp", MouseButtons.Middle, 5, 25);
+            Assert.Empty(Sets);
+        }
+
+        [Fact]
         public void ZoomAndPan_CtrlWheelAndCtrlRightDragKeepDrawingInImageCoordinates()
         {
             editor.SetBitmaps(Halves(20), Halves(10));
-            Keys(panelA, System.Windows.Forms.Keys.Control);
+            Press(panelA, Keys.Control);
             Mouse(panelA, "OnMouseWheel", MouseButtons.None, 0, 0, 2400);
             Drag(panelA, MouseButtons.Right, 0, 0, 10, 0);
-            Keys(panelA, System.Windows.Forms.Keys.None, false);
+            Press(panelA, Keys.None, false);
             Drag(panelA, MouseButtons.Left, 30, 20, 50, 40);
 
             Assert.Equal(new Vector2(10, 10), Sets[0].LinesOrig[0].P);
