@@ -47,10 +47,11 @@ namespace Morphing
                     }
 
                     Vector2 XPrime = displacement;
-                    XPrime.Multiply(1.0 / weight);
+                    if (weight > 0)
+                        XPrime.Multiply(1.0 / weight);
                     XPrime.Add(X);
 
-                    if (Math.Round(XPrime.X) <= 0 || Math.Round(XPrime.Y) <= 0 || Math.Round(XPrime.X) >= fbmpWarp.Width || Math.Round(XPrime.Y) >= fbmpWarp.Height || Math.Round(X.X) <= 0 || Math.Round(X.Y) <= 0 || Math.Round(X.X) >= fbmpWarp.Width || Math.Round(X.Y) >= fbmpWarp.Height)
+                    if (Math.Round(XPrime.X) < 0 || Math.Round(XPrime.Y) < 0 || Math.Round(XPrime.X) >= fbmpWarp.Width || Math.Round(XPrime.Y) >= fbmpWarp.Height || Math.Round(X.X) < 0 || Math.Round(X.Y) < 0 || Math.Round(X.X) >= fbmpWarp.Width || Math.Round(X.Y) >= fbmpWarp.Height)
                         continue;
 
                     if (interpolate)

@@ -97,7 +97,7 @@ namespace Morphing
         public void ComputeDisplacement(Vector2 XWarp, out Vector2 displWeighted, out double weight)
         {
             // The sum is not divided by the total weight here. An empty set returns Vector2.Empty
-            // and weight 0.
+            // and weight 0. A pair whose warp line has no length has no weight and is skipped.
             displWeighted = Vector2.Empty;
             weight = 0;
             Vector2 displacement;
@@ -107,6 +107,8 @@ namespace Morphing
             {
                 Line lineOrig = linesOrig[i];
                 Line lineWarp = linesWarp[i];
+                if (lineWarp.LengthSq == 0)
+                    continue;
 
                 
                 ComputeDisplacementOptimized(XWarp, lineOrig, lineWarp, out displacement, out currWeight);

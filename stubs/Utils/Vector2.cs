@@ -76,9 +76,14 @@ namespace Utils.Mathematics
             Y *= s;
         }
 
+        /// <summary>
+        /// Scales the vector to length 1; a vector of length 0 stays as it is.
+        /// </summary>
         public void Normalize()
         {
-            Multiply(1.0 / Length());
+            double length = Length();
+            if (length > 0)
+                Multiply(1.0 / length);
         }
 
         /// <summary>

@@ -246,7 +246,10 @@ namespace Morphing.Tests
         [Fact]
         public void Warp_WarpsAOntoBsLines()
         {
+            editor.SetBitmaps(Halves(20), Halves(10));
+            Assert.True(IsBlue(editor.Warp(false).GetPixel(30, 20)));
             OpenAndPairEdges();
+            Drag(panelA, MouseButtons.Left, 30, 30, 30, 30);
 
             Bitmap warped = editor.Warp(false);
 
