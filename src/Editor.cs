@@ -188,7 +188,7 @@ namespace Morphing
                 stream = new FileStream(fileName, FileMode.Create, FileAccess.Write, FileShare.None);
                 formatter.Serialize(stream, _linePairSets);
             }
-            catch (Exception) { }
+            catch (Exception) { throw; }
             finally
             {
                 if (null != stream) stream.Close();
@@ -205,7 +205,7 @@ namespace Morphing
                 stream = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.None);
                 _linePairSets = (List<LinePairSet>)formatter.Deserialize(stream);
             }
-            catch (Exception) { }
+            catch (Exception) { throw; }
             finally
             {
                 if (null != stream) stream.Close();
@@ -220,7 +220,7 @@ namespace Morphing
             {
                 _bmpOut.Save(fileName, ImageFormat.Jpeg);
             }
-            catch (Exception) { }
+            catch (Exception) { throw; }
         }
 
         private void Paint(Object sender, PaintEventArgs e)

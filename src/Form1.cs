@@ -1,6 +1,7 @@
 /*
  * The main window: panels for image A, image B and the output joined to one Editor, and a menu
- * that hands the user's choices to the Editor's public calls. A cancelled dialog does nothing.
+ * that hands the user's choices to the Editor's public calls. A cancelled dialog does nothing; a
+ * file that cannot be read or written is reported in a message box.
  */
 using System;
 using System.Drawing;
@@ -23,7 +24,8 @@ namespace Morphing
         {
             if (openFileDialogA.ShowDialog(this) != DialogResult.OK) return;
             if (openFileDialogB.ShowDialog(this) != DialogResult.OK) return;
-            editor.SetBitmaps(new Bitmap(openFileDialogA.FileName), new Bitmap(openFileDialogB.FileName));
+            try { editor.SetBitmaps(new Bitmap(openFileDialogA.FileName), new Bitmap(openFileDialogB.FileName)); }
+            catch (Exception ex) { MessageBox.Show(this, ex.Message, Text); }
         }
 
         private void addOutlinesToolStripMenuItem_Click(object sender, EventArgs e)
@@ -57,25 +59,29 @@ namespace Morphing
             if (saveFileDialogImages.ShowDialog(this) != DialogResult.OK) return;
             string fileName = saveFileDialogImages.FileName;
             string fileMask = Path.Combine(Path.GetDirectoryName(fileName), Path.GetFileNameWithoutExtension(fileName));
-            editor.MorphMakeImages(checkBoxInterpolate.Checked, fileMask, (int)numericUpDownImages.Value);
+            try { editor.MorphMakeImages(checkBoxInterpolate.Checked, fileMask, (int)numericUpDownImages.Value); }
+            catch (Exception ex) { MessageBox.Show(this, ex.Message, Text); }
         }
 
         private void saveLinesToolStripMenuItem_Click(object sender, EventArgs e)
         {
             if (saveFileDialogLines.ShowDialog(this) != DialogResult.OK) return;
-            editor.SaveLines(saveFileDialogLines.FileName);
+            try { editor.SaveLines(saveFileDialogLines.FileName); }
+            catch (Exception ex) { MessageBox.Show(this, ex.Message, Text); }
         }
 
         private void loadLinesToolStripMenuItem_Click(object sender, EventArgs e)
         {
             if (openFileDialogLines.ShowDialog(this) != DialogResult.OK) return;
-            editor.LoadLines(openFileDialogLines.FileName);
+            try { editor.LoadLines(openFileDialogLines.FileName); }
+            catch (Exception ex) { MessageBox.Show(this, ex.Message, Text); }
         }
 
         private void saveImageToolStripMenuItem_Click(object sender, EventArgs e)
         {
             if (saveFileDialogImage.ShowDialog(this) != DialogResult.OK) return;
-            editor.SaveImage(saveFileDialogImage.FileName);
+            try { editor.SaveImage(saveFileDialogImage.FileName); }
+            catch (Exception ex) { MessageBox.Show(this, ex.Message, Text); }
         }
     }
 }

@@ -291,6 +291,7 @@ namespace Morphing.Tests
             OpenAndPairEdges();
             string file = Path.Combine(dir, "lines.bin");
             editor.SaveLines(file);
+            Assert.ThrowsAny<IOException>(() => editor.SaveLines(Path.Combine(dir, "missing", "lines.bin")));
             Drag(panelA, MouseButtons.Left, 5, 5, 30, 10);
 
             editor.LoadLines(file);
@@ -314,16 +315,16 @@ namespace Morphing.Tests
         }
 
         [Fact]
-        public void HarmlessMistakes_LeaveTheLinesAndWriteNothing()
+        public void Mistakes_FailOrDoNothingAndLeaveTheLines()
         {
             editor.MorphMakeImages(false, Path.Combine(dir, "f"), 3);
-            editor.SaveImage(Path.Combine(dir, "out.jpg"));
+            Assert.ThrowsAny<Exception>(() => editor.SaveImage(Path.Combine(dir, "out.jpg")));
             Assert.Empty(Directory.GetFiles(dir));
 
             OpenAndPairEdges();
             string notLines = Path.Combine(dir, "notlines.bin");
             File.WriteAllText(notLines, "no lines here");
-            editor.LoadLines(notLines);
+            Assert.ThrowsAny<Exception>(() => editor.LoadLines(notLines));
             Assert.Single(Sets);
         }
     }
