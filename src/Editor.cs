@@ -377,11 +377,11 @@ namespace Morphing
                         }
                         else if (nearestClicked.P)
                         {
-                            nearest.Line.P = v;
+                            nearestClicked.Line.P = v;
                         }
                         else
                         {
-                            nearest.Line.Q = v;
+                            nearestClicked.Line.Q = v;
                         }
                     }
                     else if (nearestClicked.FoundRectanglePoint)
@@ -428,6 +428,7 @@ namespace Morphing
                 if (nearest.FoundLinePoint || nearest.FoundRectanglePoint)
                 {
                     nearestClicked = nearest;
+                    nearest = new NearestObject();
                 }
                 else
                 {

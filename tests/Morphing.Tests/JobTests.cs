@@ -183,6 +183,15 @@ namespace Morphing.Tests
             Mouse(panelB, "OnMouseUp", MouseButtons.Middle, 30, 19);
             Assert.Empty(Sets[0].LinesOrig);
             Assert.Empty(Sets[0].LinesWarp);
+
+            Drag(panelA, MouseButtons.Left, 5, 30, 30, 30);
+            Drag(panelA, MouseButtons.Left, 5, 15, 30, 15);
+            Mouse(panelA, "OnMouseMove", MouseButtons.None, 5, 15);
+            Mouse(panelA, "OnMouseDown", MouseButtons.Right, 5, 15);
+            Mouse(panelA, "OnMouseMove", MouseButtons.Right, 5, 30);
+            Mouse(panelA, "OnMouseMove", MouseButtons.Right, 10, 35);
+            Assert.Equal(new Vector2(10, 35), Sets[2].LinesOrig[0].P);
+            Assert.Equal(new Vector2(5, 30), Sets[1].LinesOrig[0].P);
         }
 
         [Fact]
