@@ -15,7 +15,7 @@ namespace Morphing
 		private Vector2 _P;
 		[XmlAttribute()]
 		private Vector2 _Q;
-		[XmlAttribute()]
+		[XmlElement()]
 		public Vector2 PQ;
 		[XmlAttribute()]
 		public double LengthSq;

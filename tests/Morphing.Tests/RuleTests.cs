@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.IO;
 using System.Runtime.Serialization;
 using System.Windows.Forms;
+using System.Xml.Serialization;
 using Morphing;
 using Utils.Mathematics;
 using Xunit;
@@ -107,6 +109,18 @@ namespace Morphing.Tests
             Assert.False(p);
             Assert.Equal(5, line.GetDistance(new Vector2(5, 0), out p));
             Assert.True(p);
+        }
+
+        [Fact]
+        public void Line_XmlSerializerWritesAndReadsIt()
+        {
+            XmlSerializer serializer = new XmlSerializer(typeof(Line));
+            StringWriter writer = new StringWriter();
+            serializer.Serialize(writer, new Line(new Vector2(1, 2), new Vector2(4, 6)));
+
+            Line line = (Line)serializer.Deserialize(new StringReader(writer.ToString()));
+            Assert.Equal(new Vector2(4, 6), line.Q);
+            Assert.Equal(25, line.LengthSq);
         }
 
         [Fact]
