@@ -187,13 +187,15 @@ namespace Morphing
         /// <param name="g"></param>
         public void Render(Graphics g, Editor.NearestObject nearest, List<Line> lines)
         {
-            // Draws whichever list is passed in, with a new brush of this set's color for each
-            // line.
+            // Draws whichever list is passed in, with one brush of this set's color for all its
+            // lines.
+            Brush brush = new SolidBrush(_color);
             for (int i = 0; i < lines.Count; i++)
             {
                 Line line = lines[i];
-                line.Render(g, nearest, new SolidBrush(_color));
+                line.Render(g, nearest, brush);
             }
+            brush.Dispose();
         }
 
 

@@ -93,6 +93,11 @@ namespace Morphing
         {
             Vector2[] vertices = GetVertices();
             Vector2 pos = (Vector2)currentMousePos - vertices[(int)vertex];
+            // A side that moves with BottomLeft stops 30 short of the opposite side.
+            if (vertex == Vertices.BottomLeft || vertex == Vertices.TopLeft)
+                pos.X = Math.Min(pos.X, Width - 30);
+            if (vertex == Vertices.BottomLeft || vertex == Vertices.BottomRight)
+                pos.Y = Math.Min(pos.Y, Height - 30);
             switch (vertex)
             {
                 case Vertices.BottomLeft:
@@ -148,6 +153,7 @@ namespace Morphing
             pen.Width = 2;
             g.DrawRectangle(pen, (float)BottomLeft.X, (float)BottomLeft.Y,
                 (float)Width, (float)Height);
+            pen.Dispose();
         }
     }
 }

@@ -138,7 +138,7 @@ namespace Morphing.Tests
             Assert.Equal(120, rect.Width);
             Assert.Equal(70, rect.Height);
             rect.MoveByVertex(new Vector2(110, 10), RectangleMy.Vertices.BottomLeft);
-            Assert.Equal(new Vector2(110, 10), rect.BottomLeft);
+            Assert.Equal(new Vector2(90, 10), rect.BottomLeft);
             Assert.Equal(30, rect.Width);
             Assert.Equal(60, rect.Height);
 
