@@ -98,7 +98,7 @@ namespace Morphing
                     if (controlKeyDown)
                     {
                         double factor = 1.0 / 2400.0;
-                        Vector2 scaling = new Vector2(factor * (double)e.Delta, factor * (double)e.Delta);
+                        Vector2 scaling = new Vector2(factor * e.Delta, factor * e.Delta);
                         
                         Vector2 scale = scales[control] + scaling;
                         scale.X = Math.Max(scale.X, 0.01);

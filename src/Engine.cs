@@ -62,8 +62,7 @@ namespace Morphing
             }
 
             th.Stop();
-            String m = "Duration: " + th.Duration() + " s (Interpolation: " + interpolate + ")";
-            Console.WriteLine(m); 
+            Console.WriteLine("Duration: " + th.Duration() + " s (Interpolation: " + interpolate + ")");
         }
 
         public void Warp(bool interpolate, FastBitmap fbmpOrig, FastBitmap fbmpWarp, List<LinePairSet> linePairSets, Double t, bool forward)

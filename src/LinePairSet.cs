@@ -129,8 +129,7 @@ namespace Morphing
             Vector2 oVector = XWarp;
             oVector.Subtract(lineWarp.P);
 
-            double udult = Vector2.Dot(oVector, lineWarp.PQ);
-            double u = udult * lineWarp.LengthSqInverse;
+            double u = Vector2.Dot(oVector, lineWarp.PQ) * lineWarp.LengthSqInverse;
 
             Vector2 per = lineWarp.PQ;
             per.MakePerpendicularCCW();

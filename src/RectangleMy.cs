@@ -92,7 +92,7 @@ namespace Morphing
         public void MoveByVertex(Vector2 currentMousePos, Vertices vertex)
         {
             Vector2[] vertices = GetVertices();
-            Vector2 pos = (Vector2)currentMousePos - vertices[(int)vertex];
+            Vector2 pos = currentMousePos - vertices[(int)vertex];
             // A side that moves with BottomLeft stops 30 short of the opposite side.
             if (vertex == Vertices.BottomLeft || vertex == Vertices.TopLeft)
                 pos.X = Math.Min(pos.X, Width - 30);
@@ -135,7 +135,7 @@ namespace Morphing
         public void MoveAll(Vector2 currentMousePos, Vertices vertex)
         {
             Vector2[] vertices = GetVertices();
-            Vector2 pos = (Vector2)currentMousePos - vertices[(int)vertex];
+            Vector2 pos = currentMousePos - vertices[(int)vertex];
             BottomLeft += pos;
         }
 
