@@ -357,16 +357,15 @@ namespace Morphing
                     if (nearestClicked.FoundLinePoint)
                     {
                         Vector2 delta = v - (nearestClicked.P ? nearestClicked.Line.P : nearestClicked.Line.Q);
-                        List<Line> linesLowerArray = (sender == controlA ? nearestClicked.LinePairSet.LinesOrig : nearestClicked.LinePairSet.LinesWarp);
+                        List<Line> linesOfSet = (sender == controlA ? nearestClicked.LinePairSet.LinesOrig : nearestClicked.LinePairSet.LinesWarp);
                         if (downAlt)
                         {
                             if (downShift)
                             {
-                                foreach (Line line in linesLowerArray)
+                                foreach (Line line in linesOfSet)
                                 {
-                                    Line lineLowerNearest = line;
-                                    lineLowerNearest.P += delta;
-                                    lineLowerNearest.Q += delta;
+                                    line.P += delta;
+                                    line.Q += delta;
                                 }
                             }
                             else
